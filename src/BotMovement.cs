@@ -60,9 +60,9 @@ public class BotMovement : MonoBehaviour
             transform.Translate(direction * currentSpeed * Time.deltaTime);
 
             // The turn rate is larger when sailT is lower, from 2 times the lerp at sailT of 1 up
-            // to 4 times at sailT of 0. It is applied per frame, not scaled by deltaTime.
+            // to 4 times at sailT of 0. It is scaled by Time.deltaTime * 60, as in ShipMovement.
             currentTurn = Mathf.Lerp(minTurn, maxTurn, turnT) * ((1 - mySailScript.sailT + 1) * 2);
-            transform.Rotate(turnDirection * currentTurn);
+            transform.Rotate(turnDirection * currentTurn * Time.deltaTime * 60);
 
             if (isTurningRight)
             {

@@ -52,6 +52,9 @@ public class DeathManager : MonoBehaviour
         // and allowBots before they are read.
         yield return new WaitForSeconds(1.5f);
         playerCount = PlayerCountManager.instance.playerCount;
+        // The tutorial has no ScoreManager.
+        if (FindObjectOfType<ScoreManager>())
+            FindObjectOfType<ScoreManager>().InitializeScores();
         
         for (int i = 0; i < playerCount; i++)
         {
