@@ -16,9 +16,11 @@ public class JobTests
     public void MatchStartSpawnsEachPlayerFarApartAndHoldsTheShips()
     {
         Play.Start("Game");
+        Transform pivot = Object.FindObjectOfType<RotateAround>().transform;
+        Vector3 facing = pivot.forward;
         Engine.Run(1.4f);
         Assert.Empty(GameObject.FindGameObjectsWithTag("Player"));
-        Assert.True(Object.FindObjectOfType<RotateAround>().enabled);
+        Assert.NotEqual(facing, pivot.forward);
 
         Engine.Run(0.7f);
         ShipInputController[] ships = Object.FindObjectsOfType<ShipInputController>();
@@ -28,12 +30,13 @@ public class JobTests
         Assert.Equal(new[] { 2, 2 }, DeathManager.instance.livesLeft);
         Assert.Equal(new float[] { 0, 0 }, Object.FindObjectOfType<ScoreManager>().playerScores);
         Assert.All(ships, s => Assert.False(s.GetComponent<ShipMovement>().enabled));
-        Assert.False(Object.FindObjectOfType<RotateAround>().enabled);
         Assert.True(Object.FindObjectOfType<DMTCamera>().enabled);
         Assert.Empty(Play.Bots());
 
+        facing = pivot.forward;
         Engine.Run(2);
         Assert.All(ships, s => Assert.True(s.GetComponent<ShipMovement>().enabled));
+        Assert.Equal(facing, pivot.forward);
     }
 
     [Fact]
@@ -268,6 +271,7 @@ public class JobTests
         Engine.Run(4.2f);
         Transform ship = Play.Ship(0).transform;
         Transform bot = Play.Bots()[0].transform;
+        bot.GetComponent<BotMovement>().turnT = 1;
         Play.Ship(0).SetTurnRight();
         Vector3 position = ship.position;
         Vector3 botForward = bot.forward;
@@ -441,6 +445,9 @@ public class JobTests
         Play.Near((new Vector3(5, 0, 0) - camera.position).normalized, camera.forward, 0.001f);
         Assert.Null(GameObject.Find("ShipButtons"));
         Assert.NotNull(GameObject.Find("CannonButtons"));
+        GameObject.Find("CannonCamera").transform.position += Vector3.up * 10;
+        Engine.Run(1);
+        Play.Near(new Vector3(20, 15, 0), camera.position, 0.1f);
 
         var cameras = Object.FindObjectOfType<CameraSwitch>();
         Assert.Equal("A", cameras.text.text);
