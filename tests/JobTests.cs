@@ -475,7 +475,8 @@ public class JobTests
         Random.InitState(1);
         Engine.scenes["Prototypes"] = () =>
         {
-            var camera = new GameObject("Camera") { tag = "MainCamera" };
+            // The camera faces along x.
+            var camera = new GameObject("Camera") { tag = "MainCamera", transform = { rotation = Quaternion.Euler(0, 90, 0) } };
             camera.AddComponent<Camera>();
             camera.AddComponent<DMTCamera>().enabled = false;
             new GameObject("Body").AddComponent<Rigidbody>().gameObject.AddComponent<PlayerMove>();
@@ -487,7 +488,7 @@ public class JobTests
             var rock = new GameObject("Rock") { transform = { position = new Vector3(9, 0, 0) } }.AddComponent<Rigidbody2D>();
             rock.gameObject.AddComponent<CircleCollider2D>();
             rock.velocity = new Vector2(20, 0);
-            var wall = new GameObject("Wall") { transform = { position = new Vector3(0, 0, 50) } }.AddComponent<SphereCollider>();
+            var wall = new GameObject("Wall") { transform = { position = new Vector3(50, 0, 0) } }.AddComponent<SphereCollider>();
             wall.radius = 5;
             var marker = new GameObject("Marker").AddComponent<PlaceTargetWithMouse>();
             marker.setTargetOn = new GameObject("Receiver").AddComponent<Receiver>().gameObject;
@@ -498,7 +499,7 @@ public class JobTests
 
         Engine.SetKey(KeyCode.W, true);
         Engine.Run(1);
-        Assert.True(body.velocity.z > 5 && Mathf.Abs(body.velocity.x) < 0.01f);
+        Assert.True(body.velocity.x > 5 && Mathf.Abs(body.velocity.z) < 0.01f);
         float speed = body.velocity.magnitude;
         Engine.SetKey(KeyCode.W, false);
         Engine.Run(0.5f);
@@ -509,7 +510,7 @@ public class JobTests
         Engine.SetMouseButton(0, true);
         Engine.Step(1 / 60f);
         Transform marker = Object.FindObjectOfType<PlaceTargetWithMouse>().transform;
-        Play.Near(new Vector3(0, 0, 43.5f), marker.position);
+        Play.Near(new Vector3(43.5f, 0, 0), marker.position);
         Assert.Same(marker, Object.FindObjectOfType<Receiver>().target);
     }
 }

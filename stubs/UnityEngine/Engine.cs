@@ -318,7 +318,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Engine.deltaTime;
-        public static float time => (float)Engine.time;
         public static float timeScale
         {
             get => Engine.timeScale;
@@ -359,7 +358,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Print(message?.ToString());
-        public static void LogWarning(object message) => Print("Warning: " + message);
         public static void LogError(object message) => Print("Error: " + message);
 
         static void Print(string line)
@@ -370,7 +368,6 @@ namespace UnityEngine
 
         // No renderer: nothing is drawn.
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default) { }
     }
 

@@ -36,8 +36,8 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            Transform source = original is GameObject g ? g.transform : (original as Component)?.transform;
-            return source == null ? original : Instantiate(original, source.position, source.rotation);
+            Transform source = original is GameObject g ? g.transform : ((Component)(Object)original).transform;
+            return Instantiate(original, source.position, source.rotation);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -46,7 +46,6 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject copy = CloneTree(source, map);
             copy.name = source.name + "(Clone)";
-            copy.transform.localScale = source.transform.localScale;
             copy.transform.position = position;
             copy.transform.rotation = rotation;
             foreach (var pair in map)
@@ -137,8 +136,6 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelf_;
-
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get; }
@@ -148,16 +145,15 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            activeSelf_ = true;
+            activeSelf = true;
             transform = new Transform();
             Attach(transform);
             Engine.objects.Add(this);
         }
 
-        public GameObject gameObject => this;
-        public bool activeSelf { get => activeSelf_; internal set => activeSelf_ = value; }
+        public bool activeSelf { get; internal set; }
         public bool activeInHierarchy =>
-            activeSelf_ && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+            activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         internal void Attach(Component c)
         {
@@ -178,10 +174,10 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (activeSelf_ == value)
+            if (activeSelf == value)
                 return;
             bool was = activeInHierarchy;
-            activeSelf_ = value;
+            activeSelf = value;
             if (Engine.building)
                 return;
             if (!was && activeInHierarchy)
@@ -247,7 +243,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get => m_gameObject; internal set => m_gameObject = value; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         public bool CompareTag(string t) => gameObject.CompareTag(t);

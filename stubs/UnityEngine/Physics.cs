@@ -11,7 +11,7 @@ namespace UnityEngine
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
     [Flags]
-    public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
+    public enum RigidbodyConstraints { None = 0, FreezeRotation = 112 }
 
     public struct LayerMask
     {

@@ -12,11 +12,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent
-        {
-            get => m_parent;
-            set => SetParent(value, true);
-        }
+        public Transform parent => m_parent;
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
