@@ -355,28 +355,6 @@ public class JobTests
         Assert.True(Engine.quit);
     }
 
-    // A camera and two targets, one tagged and one with a tracker.
-    static DMTCamera TrackingScene(out GameObject tagged, out GameObject tracked)
-    {
-        Engine.Reset();
-        GameObject a = null, b = null;
-        Engine.scenes["Tracking"] = () =>
-        {
-            var camera = new GameObject("Camera") { tag = "MainCamera" };
-            camera.AddComponent<Camera>();
-            camera.AddComponent<DMTCamera>();
-            a = new GameObject("Tagged") { tag = "Player" };
-            a.transform.position = new Vector3(-60, 0, 0);
-            b = new GameObject("Tracked");
-            b.AddComponent<DMTTracker>();
-            b.transform.position = new Vector3(60, 0, 40);
-        };
-        Engine.Load("Tracking");
-        tagged = a;
-        tracked = b;
-        return Camera.main.GetComponent<DMTCamera>();
-    }
-
     static bool InView(Camera camera, Vector3 point)
     {
         Vector3 local = Quaternion.Inverse(camera.transform.rotation) * (point - camera.transform.position);
@@ -387,7 +365,7 @@ public class JobTests
     [Fact]
     public void TrackingCameraFitsEveryTargetAndTurnsWithAltDrag()
     {
-        DMTCamera tracking = TrackingScene(out GameObject tagged, out GameObject tracked);
+        DMTCamera tracking = Play.Tracking(out GameObject tagged, out GameObject tracked);
         Camera camera = Camera.main;
         Engine.Run(3);
         Assert.Equal(45, Vector3.Angle(Vector3.down, camera.transform.forward), 0.5f);
@@ -412,9 +390,7 @@ public class JobTests
         Engine.Reset();
         Engine.scenes["Stations"] = () =>
         {
-            var camera = new GameObject("Camera") { tag = "MainCamera" };
-            camera.AddComponent<Camera>();
-            camera.AddComponent<FollowObject3D>();
+            Play.MainCamera().AddComponent<FollowObject3D>();
             var ship = new GameObject("Ship").AddComponent<ShipControl>();
             ShipControl.ControlPosition Station(string name, Vector3 at, Vector3 cam) => new ShipControl.ControlPosition
             {
@@ -476,8 +452,8 @@ public class JobTests
         Engine.scenes["Prototypes"] = () =>
         {
             // The camera faces along x.
-            var camera = new GameObject("Camera") { tag = "MainCamera", transform = { rotation = Quaternion.Euler(0, 90, 0) } };
-            camera.AddComponent<Camera>();
+            GameObject camera = Play.MainCamera();
+            camera.transform.rotation = Quaternion.Euler(0, 90, 0);
             camera.AddComponent<DMTCamera>().enabled = false;
             new GameObject("Body").AddComponent<Rigidbody>().gameObject.AddComponent<PlayerMove>();
             new GameObject("Target").AddComponent<Rigidbody>().gameObject.AddComponent<TargetMove>();

@@ -1,4 +1,5 @@
 using System.Linq;
+using DMTC;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,31 @@ static class Play
     public static GameObject[] Bots() => GameObject.FindGameObjectsWithTag("Ship");
 
     public static bool EndPanelOpen() => GameObject.Find("EndScorePanel").GetComponent<Animator>().GetBool("isOpen");
+
+    public static GameObject MainCamera()
+    {
+        var camera = new GameObject("Camera") { tag = "MainCamera" };
+        camera.AddComponent<Camera>();
+        return camera;
+    }
+
+    // A tracking camera and two targets, one tagged and one with a tracker.
+    public static DMTCamera Tracking(out GameObject tagged, out GameObject tracked)
+    {
+        Engine.Reset();
+        GameObject a = null, b = null;
+        Engine.scenes["Tracking"] = () =>
+        {
+            MainCamera().AddComponent<DMTCamera>();
+            a = new GameObject("Tagged") { tag = "Player", transform = { position = new Vector3(-60, 0, 0) } };
+            b = new GameObject("Tracked") { transform = { position = new Vector3(60, 0, 40) } };
+            b.AddComponent<DMTTracker>();
+        };
+        Engine.Load("Tracking");
+        tagged = a;
+        tracked = b;
+        return Camera.main.GetComponent<DMTCamera>();
+    }
 
     public static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.05f) =>
         Assert.True(Vector3.Distance(expected, actual) <= tolerance, $"expected {expected}, got {actual}");

@@ -224,15 +224,7 @@ public class RuleTests
     [Fact]
     public void TrackingCameraWrapsYawAndKeepsPitchInBounds()
     {
-        Engine.Reset();
-        Engine.scenes["Tracking"] = () =>
-        {
-            var camera = new GameObject("Camera") { tag = "MainCamera" };
-            camera.AddComponent<Camera>();
-            camera.AddComponent<DMTCamera>();
-            new GameObject("Target") { tag = "Player" };
-        };
-        Engine.Load("Tracking");
+        Play.Tracking(out _, out _);
         Engine.Run(0.1f);
         Transform camera = Camera.main.transform;
         Engine.SetKey(KeyCode.LeftAlt, true);
