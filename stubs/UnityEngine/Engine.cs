@@ -28,7 +28,7 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
         internal static readonly bool[] mouse = new bool[3], mouseBefore = new bool[3];
         internal static bool building;
-        internal static double time, unscaledTime, fixedTime;
+        internal static double time, fixedTime;
         internal static float deltaTime, timeScale = 1;
         internal static int frameCount;
         internal static string activeScene = "", pendingScene;
@@ -75,7 +75,6 @@ namespace UnityEngine
         public static void Step(float seconds)
         {
             frameCount++;
-            unscaledTime += seconds;
             float scaled = seconds * timeScale;
             deltaTime = scaled;
             time += scaled;
@@ -110,8 +109,7 @@ namespace UnityEngine
             foreach (var invoke in invokes.Where(i => i.due <= time + 1e-6).ToArray())
             {
                 invokes.Remove(invoke);
-                if (invoke.owner)
-                    Send(invoke.owner, invoke.method);
+                Send(invoke.owner, invoke.method);
             }
             coroutines.RemoveAll(c => c.done);
 
@@ -162,7 +160,7 @@ namespace UnityEngine
             quit = false;
             activeScene = "";
             pendingScene = null;
-            time = unscaledTime = fixedTime = 0;
+            time = fixedTime = 0;
             deltaTime = 0;
             timeScale = 1;
             frameCount = 0;
