@@ -142,20 +142,20 @@ namespace UnityEngine
 
         internal static void Simulate()
         {
-            GameObject[] active = Engine.objects.Where(g => g.activeInHierarchy).ToArray();
-            foreach (Rigidbody body in active.SelectMany(g => g.components).OfType<Rigidbody>())
+            Component[] active = Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToArray();
+            foreach (Rigidbody body in active.OfType<Rigidbody>())
             {
                 body.transform.position += body.velocity * fixedStep;
                 float w = body.angularVelocity.magnitude;
                 if (w > 0)
                     body.transform.rotation = Quaternion.AngleAxis(w * fixedStep * Mathf.Rad2Deg, body.angularVelocity) * body.transform.rotation;
             }
-            foreach (Rigidbody2D body in active.SelectMany(g => g.components).OfType<Rigidbody2D>())
+            foreach (Rigidbody2D body in active.OfType<Rigidbody2D>())
                 body.transform.position += (Vector3)(body.velocity * fixedStep);
 
-            var spheres = active.SelectMany(g => g.components).OfType<SphereCollider>()
+            var spheres = active.OfType<SphereCollider>()
                 .Select(s => (collider: (Component)s, s.isTrigger, body: (Component)s.attachedRigidbody, center: s.WorldCenter, radius: s.WorldRadius)).ToArray();
-            var circles = active.SelectMany(g => g.components).OfType<CircleCollider2D>()
+            var circles = active.OfType<CircleCollider2D>()
                 .Select(s => (collider: (Component)s, s.isTrigger, body: (Component)s.attachedRigidbody,
                     center: Flat(s.transform.TransformPoint(s.offset)), radius: s.radius * Math.Max(Math.Abs(s.transform.lossyScale.x), Math.Abs(s.transform.lossyScale.y)))).ToArray();
 
