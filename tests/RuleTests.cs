@@ -1,5 +1,4 @@
 using System.Linq;
-using DMTC;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;

@@ -169,8 +169,8 @@ namespace UnityEngine
                 var b = circles.FirstOrDefault(c => c.collider.id == pair.Item2);
                 if (a.collider == null || b.collider == null)
                     continue;
-                Tell(a.collider, a.body, b.collider, "OnTriggerExit2D", b.collider);
-                Tell(b.collider, b.body, a.collider, "OnTriggerExit2D", a.collider);
+                Tell(a.collider, a.body, "OnTriggerExit2D", b.collider);
+                Tell(b.collider, b.body, "OnTriggerExit2D", a.collider);
             }
             contacts.Clear();
             contacts.UnionWith(touching);
@@ -197,17 +197,15 @@ namespace UnityEngine
                         continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     string message = flat ? "OnTriggerEnter2D" : trigger ? "OnTriggerEnter" : "OnCollisionEnter";
-                    Tell(a.collider, a.body, b.collider, message, trigger ? b.collider : new Collision { gameObject = b.collider.gameObject });
-                    Tell(b.collider, b.body, a.collider, message, trigger ? a.collider : new Collision { gameObject = a.collider.gameObject });
+                    Tell(a.collider, a.body, message, trigger ? b.collider : new Collision { gameObject = b.collider.gameObject });
+                    Tell(b.collider, b.body, message, trigger ? a.collider : new Collision { gameObject = a.collider.gameObject });
                 }
             }
         }
 
         // To the collider's object, and to its rigidbody's object where that is another one.
-        static void Tell(Component collider, Component body, Component other, string message, object argument)
+        static void Tell(Component collider, Component body, string message, object argument)
         {
-            if (!collider || !other)
-                return;
             Send(collider.gameObject, message, argument);
             if (body && body.gameObject != collider.gameObject)
                 Send(body.gameObject, message, argument);
