@@ -190,6 +190,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
+
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>()
