@@ -42,33 +42,43 @@ public class JobTests
     [Fact]
     public void MatchSettingsApplyTheSavedChoicesAndChangeWithinRange()
     {
-        Play.Start("Game", players: 3, lives: 1, bots: 0);
+        // Nothing saved: 2 players, 2 lives, bots on.
+        Engine.Reset();
+        Scenes.Register();
+        Engine.Load("Game");
         Engine.Run(0.1f);
         var players = Object.FindObjectOfType<PlayerSelection>();
         var lives = Object.FindObjectOfType<LifeCountSelection>();
-        Assert.Equal("3 Players", players.displayText.text);
-        Assert.Equal("1 Life", lives.displayText.text);
-        Assert.Equal(1, DeathManager.instance.maxLives);
-        Assert.False(DeathManager.instance.allowBots);
-        Assert.Equal(new[] { true, true, true, false }, players.shipControllers.Select(p => p.turnLeftButton.activeSelf));
-
-        players.IncreasePlayerCount();
-        Assert.Equal("4 Players", players.displayText.text);
-        Assert.Equal(4, PlayerCountManager.instance.playerCount);
-        Assert.False(players.increasePlayerButton.interactable);
-        Assert.True(players.shipControllers[3].turnLeftButton.activeSelf);
-        Assert.Equal(4, PlayerPrefs.GetInt("PlayerCount"));
-
-        lives.IncreaseLifeCount();
+        Assert.Equal("2 Players", players.displayText.text);
         Assert.Equal("2 Lives", lives.displayText.text);
         Assert.Equal(2, DeathManager.instance.maxLives);
-        Assert.Equal(2, PlayerPrefs.GetInt("LifeCount"));
+        Assert.True(DeathManager.instance.allowBots);
+        Assert.Equal(new[] { true, true, false, false }, players.shipControllers.Select(p => p.turnLeftButton.activeSelf));
+
+        players.DecreasePlayerCount();
+        Assert.Equal("1 Player", players.displayText.text);
+        Assert.Equal(1, PlayerCountManager.instance.playerCount);
+        Assert.False(players.decreasePlayerButton.interactable);
+        Assert.Equal(new[] { true, false, false, false }, players.shipControllers.Select(p => p.turnLeftButton.activeSelf));
+        Assert.Equal(1, PlayerPrefs.GetInt("PlayerCount"));
+
+        lives.DecreaseLifeCount();
+        Assert.Equal("1 Life", lives.displayText.text);
+        Assert.Equal(1, DeathManager.instance.maxLives);
+        Assert.Equal(1, PlayerPrefs.GetInt("LifeCount"));
 
         var bots = Object.FindObjectOfType<AddBotsToggle>();
-        bots.GetComponent<Toggle>().isOn = true;
+        bots.GetComponent<Toggle>().isOn = false;
         bots.AllowOrRemoveBots();
-        Assert.True(DeathManager.instance.allowBots);
-        Assert.Equal(1, PlayerPrefs.GetInt("BotsAllowed"));
+        Assert.False(DeathManager.instance.allowBots);
+        Assert.Equal(0, PlayerPrefs.GetInt("BotsAllowed", 1));
+
+        // The saved choices are applied at the next start.
+        Object.FindObjectOfType<RestartScene>().RestartNow();
+        Engine.Run(0.1f);
+        Assert.Equal("1 Player", Object.FindObjectOfType<PlayerSelection>().displayText.text);
+        Assert.Equal(1, DeathManager.instance.maxLives);
+        Assert.False(DeathManager.instance.allowBots);
     }
 
     [Fact]
@@ -82,8 +92,12 @@ public class JobTests
 
         panel.SetTurnLeft();
         Engine.Run(0.5f);
-        panel.StopTurning();
         Assert.True(ship.movement.turnT < 0.5f);
+        float turnT = ship.movement.turnT;
+        panel.SetTurnRight();
+        Engine.Run(0.2f);
+        panel.StopTurning();
+        Assert.True(ship.movement.turnT > turnT);
 
         panel.SwitchToSailMode();
         Assert.True(panel.raiseSailButton.activeSelf && panel.cannonControlButton.activeSelf);
@@ -96,17 +110,22 @@ public class JobTests
         float sailT = ship.sail.sailT;
         Engine.Run(0.2f);
         Assert.True(sailT < 1 && ship.sail.sailT == sailT);
+        panel.SetLowerSail();
+        Engine.Run(0.2f);
+        Assert.True(ship.sail.sailT > sailT);
 
         panel.SwitchToCannonMode();
         Assert.True(panel.leftCannonButton.activeSelf && panel.steerControlButton.activeSelf);
         Assert.True(ship.cannonControlInfo.activeSelf);
-        panel.FireLeftCannon();
         panel.FireRightCannon();
-        Assert.False(ship.leftCannon.isLoaded || ship.rightCannon.isLoaded);
+        Assert.True(ship.leftCannon.isLoaded && !ship.rightCannon.isLoaded);
+        panel.FireLeftCannon();
+        Assert.False(ship.leftCannon.isLoaded);
 
         panel.SwitchToSteeringMode();
         Assert.True(panel.turnRightButton.activeSelf && panel.sailControlButton.activeSelf);
         Assert.True(ship.shipControlInfo.activeSelf);
+        Assert.False(ship.cannonControlInfo.activeSelf);
     }
 
     [Fact]
@@ -117,10 +136,13 @@ public class JobTests
         ShipInputController ship = Play.Ship(0);
         Transform wheel = ship.GetComponentInChildren<ShipWheelInfo>().transform;
         Transform gauge = ship.GetComponentInChildren<ShipSailInfo>().transform;
+        // The wheel turns from 0 at turnT 0.5 to -360 at turnT 1: -90 at 0.625.
         ship.SetTurnRight();
-        Engine.Run(1.1f);
+        Engine.Run(0.25f);
+        Assert.Equal(0.625f, ship.movement.turnT, 0.01f);
+        Play.Near(Quaternion.Euler(90, 0, -90) * Vector3.up, wheel.localRotation * Vector3.up);
+        Engine.Run(0.85f);
         Assert.True(ship.movement.turnT >= 1);
-        Play.Near(new Vector3(90, 0, 0), wheel.localEulerAngles, 1);
 
         (float distance, float angle) Sail()
         {
@@ -139,7 +161,6 @@ public class JobTests
 
         Assert.True(down.distance > 2 * up.distance, $"{down.distance} {up.distance}");
         Assert.True(up.angle > 1.5f * down.angle, $"{up.angle} {down.angle}");
-        Play.Near(Vector3.up, ship.transform.up, 0.001f);
     }
 
     [Fact]
@@ -202,11 +223,14 @@ public class JobTests
         Assert.False(Play.Panel(1).turnLeftButton.activeSelf || Play.Panel(1).sailControlButton.activeSelf);
         Engine.Run(1);
         Assert.Equal(y - 2, ship.transform.position.y, 0.1f);
-        Engine.Run(5.1f);
+        Engine.Run(4.9f);
+        Assert.True(ship != null);
+        Engine.Run(0.2f);
         Assert.True(ship == null);
         Engine.Run(1);
         ShipInputController second = Play.Ship(1);
         Assert.False(second.isPirateShip);
+        Assert.True(Play.Panel(1).turnLeftButton.activeSelf);
         Assert.Equal(1, DeathManager.instance.livesLeft[1]);
 
         second.GetComponent<ShipHealth>().TakeDamage(3);
@@ -220,8 +244,10 @@ public class JobTests
     [Fact]
     public void MatchEndsWhenOnePlayerIsLeftAndShowsTheScores()
     {
-        Play.Start("Game", players: 2, lives: 1);
+        Play.Start("Game", players: 3, lives: 1);
         Engine.Run(2.1f);
+        // Player 3 sinks first: its return as a pirate falls due after the end, as do the bots.
+        Play.Ship(2).GetComponent<ShipHealth>().TakeDamage(3);
         ShipInputController shooter = Play.Ship(1);
         ShipHealth target = Play.Ship(0).GetComponent<ShipHealth>();
         target.healthPoints = 1;
@@ -233,11 +259,12 @@ public class JobTests
         Engine.Run(0.6f);
         Assert.True(Play.EndPanelOpen());
         var texts = Object.FindObjectsOfType<PlayerScoreText>().Select(t => t.GetComponent<TextMeshProUGUI>().text);
-        Assert.Equal(new[] { "Player 1: 0", "Player 2: 2", "", "" }, texts);
+        Assert.Equal(new[] { "Player 1: 0", "Player 2: 2", "Player 3: 0", "" }, texts);
         Assert.All(Object.FindObjectsOfType<ShipMovement>(), m => Assert.False(m.enabled));
 
-        Engine.Run(5);
+        Engine.Run(76);
         Assert.Single(Object.FindObjectsOfType<ShipInputController>());
+        Assert.Empty(Play.Bots());
     }
 
     [Fact]
@@ -246,6 +273,9 @@ public class JobTests
         Play.Start("Game", players: 1);
         Engine.Run(1.7f);
         BotMovement bot = Play.Bots()[0].GetComponent<BotMovement>();
+        // The other bot has open sea ahead.
+        BotMovement free = Play.Bots()[1].GetComponent<BotMovement>();
+        Vector3 ahead = free.transform.position + free.transform.forward * 11;
         // Held still, with the middle island ahead on its right and a ship abeam on its right.
         bot.enabled = false;
         bot.transform.position = new Vector3(-10, 0, -80);
@@ -257,6 +287,8 @@ public class JobTests
         Assert.Equal(BotMovement.Bot_DesiredDirection.Left, bot.directionToGo);
         Assert.True(bot.sailShouldBeShort);
         Assert.Equal(1, ship.healthPoints);
+        Assert.Equal(BotMovement.Bot_DesiredDirection.Forward, free.directionToGo);
+        Play.Near(ahead, free.transform.position, 0.5f);
 
         bot.enabled = true;
         Engine.Run(1);
@@ -317,6 +349,8 @@ public class JobTests
         Assert.Contains("Analytics soundOnOff: MasterVolume=Off", Engine.log);
         mute.SwitchSound();
         Assert.Same(mute.soundOnSprite, image.sprite);
+        Assert.True(mixer.GetFloat("MasterVolume", out master) && master == 1);
+        Assert.Equal(1, PlayerPrefs.GetInt("SoundOn"));
 
         sliders[0].mySlider.value = 50;
         sliders[0].ChangeSoundVolumeWithSlider();
@@ -349,6 +383,9 @@ public class JobTests
         GameObject.Find("TutorialButton").GetComponent<LoadScene>().LoadSceneNow();
         Engine.Run(0.1f);
         Assert.Equal("Tutorial", SceneManager.GetActiveScene().name);
+        Object.FindObjectOfType<RestartScene>().RestartNow();
+        Engine.Run(0.1f);
+        Assert.Equal("Tutorial", SceneManager.GetActiveScene().name);
 
         Engine.Load("MainMenu");
         Object.FindObjectOfType<ExitButton>().ExitNow();
@@ -372,13 +409,17 @@ public class JobTests
         Assert.True(InView(camera, tagged.transform.position) && InView(camera, tracked.transform.position));
         Assert.False(InView(camera, tagged.transform.position + Vector3.left * 30));
 
-        Engine.SetKey(KeyCode.LeftAlt, true);
+        // A drag turns the camera only with Alt held.
         Engine.SetMouseButton(0, true);
         Engine.mousePosition = new Vector3(30, 0, 0);
+        Engine.Run(1);
+        Play.Near(Vector3.forward, Vector3.ProjectOnPlane(camera.transform.forward, Vector3.up).normalized, 0.01f);
+        Engine.SetKey(KeyCode.LeftAlt, true);
+        Engine.mousePosition = new Vector3(60, 0, 0);
         Engine.Run(3);
-        Vector3 heading = Quaternion.Euler(0, 30, 0) * Vector3.forward;
-        Play.Near(heading, Vector3.ProjectOnPlane(camera.transform.forward, Vector3.up).normalized, 0.01f);
-        Play.Near(heading + Vector3.up, tracking.TopDownMovement(new Vector3(0, 1, 1)), 0.01f);
+        Quaternion yaw = Quaternion.Euler(0, 30, 0);
+        Play.Near(yaw * Vector3.forward, Vector3.ProjectOnPlane(camera.transform.forward, Vector3.up).normalized, 0.01f);
+        Play.Near(yaw * Vector3.forward + Vector3.up + yaw * Vector3.right, tracking.TopDownMovement(new Vector3(1, 1, 1)), 0.01f);
 
         tracked.GetComponent<DMTTracker>().enabled = false;
         Assert.DoesNotContain(tracked, DMTCamera.m_scriptTrackedTargets);
@@ -392,16 +433,16 @@ public class JobTests
         {
             Play.MainCamera().AddComponent<FollowObject3D>();
             var ship = new GameObject("Ship").AddComponent<ShipControl>();
-            ShipControl.ControlPosition Station(string name, Vector3 at, Vector3 cam) => new ShipControl.ControlPosition
+            ShipControl.ControlPosition Station(string name, Vector3 at, Vector3 cam, float changeTime) => new ShipControl.ControlPosition
             {
                 controlName = name,
                 objectToFollow = new GameObject(name + "Object") { transform = { position = at } }.transform,
                 camPosition = new GameObject(name + "Camera") { transform = { position = cam } }.transform,
                 cameraSpeed = 5,
                 objectsToActivate = new[] { new GameObject(name + "Buttons") },
-                positionChangeTime = 1,
+                positionChangeTime = changeTime,
             };
-            ship.controlPositions = new[] { Station("Ship", Vector3.zero, new Vector3(0, 10, -20)), Station("Cannon", new Vector3(5, 0, 0), new Vector3(20, 5, 0)) };
+            ship.controlPositions = new[] { Station("Ship", Vector3.zero, new Vector3(0, 10, -20), 1), Station("Cannon", new Vector3(5, 0, 0), new Vector3(20, 5, 0), 2) };
             var cameras = new GameObject("Cameras").AddComponent<CameraSwitch>();
             cameras.objects = new[] { new GameObject("A"), new GameObject("B"), new GameObject("C") };
             cameras.text = new GameObject("Label").AddComponent<Text>();
@@ -414,9 +455,9 @@ public class JobTests
         Assert.NotNull(GameObject.Find("ShipButtons"));
 
         Object.FindObjectOfType<ShipControl>().GoToControlPosition("Cannon");
-        Engine.Run(0.5f);
+        Engine.Run(1);
         Play.Near(new Vector3(10, 7.5f, -10), camera.position, 0.5f);
-        Engine.Run(0.6f);
+        Engine.Run(1.1f);
         Play.Near(new Vector3(20, 5, 0), camera.position);
         Play.Near((new Vector3(5, 0, 0) - camera.position).normalized, camera.forward, 0.001f);
         Assert.Null(GameObject.Find("ShipButtons"));
@@ -473,13 +514,18 @@ public class JobTests
         Rigidbody body = GameObject.Find("Body").GetComponent<Rigidbody>();
         Assert.NotEqual(Vector3.zero, GameObject.Find("Target").GetComponent<Rigidbody>().velocity);
 
+        // Up to its speed of 10 along the camera's heading, then braking; D pushes to its right.
         Engine.SetKey(KeyCode.W, true);
-        Engine.Run(1);
-        Assert.True(body.velocity.x > 5 && Mathf.Abs(body.velocity.z) < 0.01f);
+        Engine.Run(2);
+        Assert.InRange(body.velocity.x, 10, 10.21f);
+        Assert.True(Mathf.Abs(body.velocity.z) < 0.01f);
         float speed = body.velocity.magnitude;
         Engine.SetKey(KeyCode.W, false);
         Engine.Run(0.5f);
         Assert.True(body.velocity.magnitude < speed * 0.9f);
+        Engine.SetKey(KeyCode.D, true);
+        Engine.Run(0.5f);
+        Assert.True(body.velocity.z < -4);
         Assert.Null(GameObject.Find("Rock"));
 
         Engine.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);

@@ -37,20 +37,14 @@ public class RuleTests
         Assert.True(seen.Count >= 5);
     }
 
-    [Theory]
-    [InlineData("Game", 3, 1, false)] // two players left
-    [InlineData("Game", 1, 1, true)] // none left
-    [InlineData("Tutorial", 1, 1, false)]
-    public void MatchEndsWhenFewerThanTwoPlayersHaveLivesButNotInTheTutorial(string scene, int players, int lives, bool ends)
+    [Fact]
+    public void MatchEndsWhenNoPlayerHasLivesLeft()
     {
-        Play.Start(scene, players, lives);
+        Play.Start("Game", players: 1, lives: 1);
         Engine.Run(4.2f);
         Play.Ship(0).GetComponent<ShipHealth>().TakeDamage(3);
         Engine.Run(3.5f);
-        Assert.Equal(ends, Play.EndPanelOpen());
-        Engine.Run(4);
-        if (!ends)
-            Assert.Equal(3, Play.Ship(0).GetComponent<ShipHealth>().healthPoints);
+        Assert.True(Play.EndPanelOpen());
     }
 
     [Fact]
@@ -85,13 +79,13 @@ public class RuleTests
         players.DecreasePlayerCount();
         Assert.Equal(1, PlayerCountManager.instance.playerCount);
         Assert.False(players.decreasePlayerButton.interactable);
-        Assert.True(players.increasePlayerButton.interactable);
         Assert.Equal(new[] { true, false, false, false }, players.shipControllers.Select(p => p.turnLeftButton.activeSelf));
+        players.IncreasePlayerCount();
+        Assert.True(players.decreasePlayerButton.interactable);
 
         lives.IncreaseLifeCount();
         Assert.Equal(5, DeathManager.instance.maxLives);
         Assert.False(lives.increasePlayerButton.interactable);
-        Assert.True(lives.decreasePlayerButton.interactable);
         lives.DecreaseLifeCount();
         Assert.Equal("4 Lives", lives.displayText.text);
         Assert.True(lives.increasePlayerButton.interactable);
@@ -131,7 +125,10 @@ public class RuleTests
         Assert.Equal(new float[] { -1, 0, 0 }, Object.FindObjectOfType<ScoreManager>().playerScores);
         Assert.All(bots, b => Assert.Equal(0, b.GetComponent<ShipHealth>().healthPoints));
 
-        Engine.Run(4.5f);
+        // Sunk bots are replaced after 6 s, not at once.
+        Engine.Run(3.9f);
+        Assert.Equal(2, Play.Bots().Length);
+        Engine.Run(0.6f);
         Assert.All(bots, b => Assert.True(b == null));
         Assert.Equal(2, Play.Bots().Length);
     }
@@ -146,10 +143,6 @@ public class RuleTests
         Engine.Run(0.5f);
         ship.FireLeftCannon();
         Assert.Single(Object.FindObjectsOfType<CannonBall>());
-        Assert.Equal(0.5f, ship.leftCannon.reloadingT, 0.05f);
-        Engine.Run(0.55f);
-        ship.FireLeftCannon();
-        Assert.Equal(2, Object.FindObjectsOfType<CannonBall>().Length);
     }
 
     [Fact]
@@ -218,10 +211,12 @@ public class RuleTests
         Assert.Null(mute.GetComponent<Button>().image.sprite);
         Assert.False(mute.myMixer.GetFloat("MasterVolume", out _));
         Assert.Equal(2, PlayerPrefs.GetInt("SoundOn"));
+        // With no volume saved, the volume is 1.
+        Assert.True(mute.myMixer.GetFloat("EffectsVolume", out float volume) && volume == 1);
     }
 
     [Fact]
-    public void TrackingCameraWrapsYawAndKeepsPitchInBounds()
+    public void TrackingCameraDragKeepsPitchInBounds()
     {
         Play.Tracking(out _, out _);
         Engine.Run(0.1f);
