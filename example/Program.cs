@@ -89,14 +89,15 @@ static void Send(string objectName, string member, string value)
         PropertyInfo property = type.GetProperty(member, BindingFlags.Public | BindingFlags.Instance);
         if (method == null && field == null && property?.SetMethod?.IsPublic != true)
             continue;
+        object Read(Type to) => Convert.ChangeType(value, to, CultureInfo.InvariantCulture);
         try
         {
             if (method != null)
-                method.Invoke(component, method.GetParameters().Select(p => Convert.ChangeType(value, p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+                method.Invoke(component, method.GetParameters().Select(p => Read(p.ParameterType)).ToArray());
             else if (field != null)
-                field.SetValue(component, Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
+                field.SetValue(component, Read(field.FieldType));
             else
-                property.SetValue(component, Convert.ChangeType(value, property.PropertyType, CultureInfo.InvariantCulture));
+                property.SetValue(component, Read(property.PropertyType));
         }
         catch (TargetInvocationException e)
         {
