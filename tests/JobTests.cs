@@ -262,7 +262,10 @@ public class JobTests
         Assert.Equal(new[] { "Player 1: 0", "Player 2: 2", "Player 3: 0", "" }, texts);
         Assert.All(Object.FindObjectsOfType<ShipMovement>(), m => Assert.False(m.enabled));
 
-        Engine.Run(76);
+        // Player 1's sunk ship is gone and player 3's return has fallen due.
+        Engine.Run(4);
+        Assert.Single(Object.FindObjectsOfType<ShipInputController>());
+        Engine.Run(72);
         Assert.Single(Object.FindObjectsOfType<ShipInputController>());
         Assert.Empty(Play.Bots());
     }
