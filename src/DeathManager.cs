@@ -53,8 +53,11 @@ public class DeathManager : MonoBehaviour
         yield return new WaitForSeconds(1.5f);
         playerCount = PlayerCountManager.instance.playerCount;
         // The tutorial has no ScoreManager.
-        if (FindObjectOfType<ScoreManager>())
-            FindObjectOfType<ScoreManager>().InitializeScores();
+        ScoreManager scoreManager = FindObjectOfType<ScoreManager>();
+        if (scoreManager)
+        {
+            scoreManager.InitializeScores();
+        }
         
         for (int i = 0; i < playerCount; i++)
         {
