@@ -218,6 +218,12 @@ public class BotMovement : MonoBehaviour
                     rightPriority += 100 / hit2.distance;
                 }
 
+                // ganz rechtsvorn langschau-raycast
+                if (Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward*3 + Vector3.right).normalized, out hit2, 300, obstacleLayerMask))
+                {
+                    rightPriority += 100 / hit2.distance;
+                }
+
                 /////////////////////////////////////////////////
 
                 if (rightPriority < leftPriority)

@@ -8,19 +8,21 @@ public class PlayerFighter : MonoBehaviour
     /// Checks if the player's RigidBody is grounded based on the triggers they are touching.
     /// </summary>
     private bool isGrounded = false;
+    private int groundContacts = 0;
 
     private Rigidbody2D m_rigidbody;
     [SerializeField, Range(10, 50)] private int m_maxSpeedAndForce = 10;
     [SerializeField, Range(50, 100)] private int m_jumpForce = 60;
 
     /// <summary>
-    /// Grounded means a solid, non-trigger collider entered this object's trigger; its exit clears
-    /// the flag.
+    /// Grounded means a solid, non-trigger collider entered this object's trigger; the flag clears
+    /// when the last of them leaves.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D collision)
     {
         if (!collision.isTrigger)
         {
+            groundContacts++;
             isGrounded = true;
         }
     }
@@ -29,7 +31,7 @@ public class PlayerFighter : MonoBehaviour
     {
         if (!collision.isTrigger)
         {
-            isGrounded = false;
+            isGrounded = --groundContacts > 0;
         }
     }
 
@@ -68,6 +70,8 @@ public class PlayerFighter : MonoBehaviour
     /// </summary>
     private void FixedUpdate()
     {
+        // A copy of the input, as several physics steps can run in one frame.
+        Vector2 movement = this.movement;
         if (m_rigidbody.velocity.x * movement.x > m_maxSpeedAndForce)
         {
             movement.x = 0;

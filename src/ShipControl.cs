@@ -59,9 +59,9 @@ public class ShipControl : MonoBehaviour
         myCamScript.myTargetPosition = controlPositions[pos_index].camPosition;
         myCamScript.followSpeed = controlPositions[pos_index].cameraSpeed;
 
+        myCamScript.GoToNewTarget(controlPositions[pos_index].objectToFollow,controlPositions[pos_index].camPosition,controlPositions[pos_index].positionChangeTime);
         for (int i = 0; i < controlPositions[pos_index].objectsToActivate.Length; i++)
         {
-            myCamScript.GoToNewTarget(controlPositions[pos_index].objectToFollow,controlPositions[pos_index].camPosition,controlPositions[pos_index].positionChangeTime);
             controlPositions[pos_index].objectsToActivate[i].SetActive(true);
         }
     }

@@ -106,7 +106,7 @@ public class ShipHealth : MonoBehaviour
         Rigidbody myRBody = GetComponent<Rigidbody>();
         // Freeing all constraints lets the torque tip the hull while it sinks.
         myRBody.constraints = RigidbodyConstraints.None;
-        Vector3 randomForceTorque = new Vector3(Random.Range(-1, 1), Random.Range(-0.4f, 0.4f), Random.Range(-1, 1));
+        Vector3 randomForceTorque = new Vector3(Random.Range(-1f, 1f), Random.Range(-0.4f, 0.4f), Random.Range(-1f, 1f));
         myRBody.AddTorque(randomForceTorque * 2, ForceMode.Impulse);
 
         SpriteRenderer[] mySprites = GetComponentsInChildren<SpriteRenderer>();

@@ -245,6 +245,8 @@ public class RuleTests
         Engine.scenes["Fighter"] = () =>
         {
             new GameObject("Ground") { transform = { position = new Vector3(0, -100.5f, 0) } }.AddComponent<CircleCollider2D>().radius = 100;
+            // A second piece of ground that the fighter walks off.
+            new GameObject("Ledge") { transform = { position = new Vector3(-0.2f, -1, 0) } }.AddComponent<CircleCollider2D>().radius = 0.5f;
             var fighter = new GameObject("Fighter");
             fighter.AddComponent<Rigidbody2D>();
             var feet = fighter.AddComponent<CircleCollider2D>();
@@ -255,9 +257,12 @@ public class RuleTests
         Engine.Load("Fighter");
         Rigidbody2D body = Object.FindObjectOfType<Rigidbody2D>();
         Engine.SetKey(KeyCode.RightArrow, true);
-        Engine.Run(0.2f);
+        Engine.Run(0.1f);
+        // Five physics steps in one frame push as five frames do: a force of 10 for 0.2 s on a mass of 1.
+        Engine.Step(0.1f);
         Engine.SetKey(KeyCode.RightArrow, false);
         float speed = body.velocity.x;
+        Assert.Equal(2, speed, 3);
         Engine.Run(0.2f);
         Assert.True(body.velocity.x > 0 && body.velocity.x < speed);
 
