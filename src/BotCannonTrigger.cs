@@ -49,10 +49,10 @@ public class BotCannonTrigger : MonoBehaviour
             myCannon.FireCannon();
 
             yield return new WaitForSeconds(0.2f);
-            RaycastHit hitLeft;
-            if (Physics.Raycast(transform.position, transform.TransformDirection(Vector3.up).normalized, out hitLeft, 50, shipLayer, QueryTriggerInteraction.Ignore))
+            RaycastHit hit;
+            if (Physics.Raycast(transform.position, transform.TransformDirection(Vector3.up).normalized, out hit, 50, shipLayer, QueryTriggerInteraction.Ignore))
             {
-                Debug.DrawRay(transform.position, transform.TransformDirection(Vector3.up).normalized * hitLeft.distance, Color.red);
+                Debug.DrawRay(transform.position, transform.TransformDirection(Vector3.up).normalized * hit.distance, Color.red);
                 shipInRange = true;
             }
         }

@@ -31,17 +31,17 @@ public class LifeCountSelection : MonoBehaviour
 
     private void DisplayLifeCount()
     {
-        int playerCount = DeathManager.instance.maxLives;
-        if (playerCount > 1)
+        int lifeCount = DeathManager.instance.maxLives;
+        if (lifeCount > 1)
         {
-            displayText.text = playerCount + " Lives";
+            displayText.text = lifeCount + " Lives";
         }
         else
         {
-            displayText.text = playerCount + " Life";
+            displayText.text = lifeCount + " Life";
         }
         // Every display update also saves the choice for the next session.
-        PlayerPrefs.SetInt("LifeCount", playerCount);
+        PlayerPrefs.SetInt("LifeCount", lifeCount);
 
 
     }

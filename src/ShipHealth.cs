@@ -84,15 +84,15 @@ public class ShipHealth : MonoBehaviour
 
         // Player ships and bots are replaced through DeathManager, only when one exists in the
         // scene.
-        ShipInputController er = GetComponent<ShipInputController>();
-        if (er)
+        ShipInputController myShipInput = GetComponent<ShipInputController>();
+        if (myShipInput)
         {
-            er.StopAllControl();
-            er.GetUIController().DisableAllButtons();
+            myShipInput.StopAllControl();
+            myShipInput.GetUIController().DisableAllButtons();
 
             if (FindObjectOfType<DeathManager>())
             {
-                FindObjectOfType<DeathManager>().SpawnNewShipForPlayer(er.controllerID, 7);
+                FindObjectOfType<DeathManager>().SpawnNewShipForPlayer(myShipInput.controllerID, 7);
             }
         }
         else
