@@ -88,7 +88,7 @@ public class DeathManager : MonoBehaviour
             SpawnNewBotShip(Random.Range(60, 80));
         }
         Camera.main.GetComponentInParent<RotateAround>().enabled = false;
-        FindObjectOfType<DMTC.DMTCamera>().enabled = true;
+        FindObjectOfType<DMTCamera>().enabled = true;
     }
 
     /// <summary>

@@ -54,7 +54,7 @@ public class PlayerMove : MonoBehaviour
         // direction instead of 10.
         if (proj <= m_maxSpeedAndForce)
         {
-            m_rigidbody.AddForce(topDownInputMovement * (float)m_maxSpeedAndForce, ForceMode.Force);
+            m_rigidbody.AddForce(topDownInputMovement * m_maxSpeedAndForce, ForceMode.Force);
         }
 
         if (movement.magnitude == 0)

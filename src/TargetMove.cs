@@ -24,6 +24,6 @@ public class TargetMove : MonoBehaviour
         m_direction.y = Random.Range(0, 10);
         m_direction.z = Random.Range(0, 10);
 
-        m_rigidbody.AddForce(m_direction * (float)m_force, ForceMode.Force);
+        m_rigidbody.AddForce(m_direction * m_force, ForceMode.Force);
     }
 }
