@@ -223,7 +223,7 @@ namespace UnityEngine
                 m.awoken = true;
                 Send(m, "Awake");
             }
-            if (m.enabled && !m.destroyed && m.gameObject.activeInHierarchy)
+            if (Runs(m))
                 Send(m, "OnEnable");
         }
 
